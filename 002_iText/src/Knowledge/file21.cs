@@ -1,0 +1,3 @@
+namespace iText.Knowledge {
+    public delegate void CategoryEventHandler(Category cat);
+}

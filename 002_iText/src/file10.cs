@@ -1,0 +1,3 @@
+namespace iText {
+    public delegate void ProgressHandler(double percent);
+}
