@@ -25,6 +25,34 @@ namespace iText.Text
 		private IStemmer stemmer;
 
 		/// <summary>
+		/// Constructor without stopwords and stemmer
+		/// </summary>
+		public DefaultAnalyzer() : this(new Hashtable(), null)
+		{
+		}
+
+		/// <summary>
+		/// Constructor
+		/// </summary>
+		/// <param name="stopwords">the stopwords (lower case)</param>
+		/// <param name="stemmer">the stemmer, or null for none</param>
+		public DefaultAnalyzer(Hashtable stopwords, IStemmer stemmer)
+		{
+			this.stopwords = (stopwords != null) ? stopwords : new Hashtable();
+			this.stemmer = stemmer;
+		}
+
+		/// <summary>
+		/// Serialization Constructor
+		/// </summary>
+		/// <param name="info">Serialized object information</param>
+		/// <param name="context">Stream context information</param>
+		protected DefaultAnalyzer(SerializationInfo info, StreamingContext context)
+		{
+			stopwords = (Hashtable) info.GetValue("stopwords", typeof(Hashtable));
+		}
+
+		/// <summary>
 		/// Gets or sets the stopwords
 		/// </summary>
 		public Hashtable StopWords
@@ -35,12 +63,28 @@ namespace iText.Text
 			}
 			set 
 			{
-				// The lock is taken on the old table; if stopwords is still null, it throws.
+				// The lock is taken on the old table, which the constructors never leave null.
 				lock(stopwords) 
 				{
 					stopwords = value;
 				} 
 			}
+		}
+	
+		/// <summary>
+		/// Gets a tokenizer for the given text: words, lower cased, without stopwords
+		/// and stemmed if there is a stemmer.
+		/// </summary>
+		/// <param name="text">Text to tokenize.</param>
+		/// <returns>Tokenizer over the text.</returns>
+		public StringTokenizer getTokenizer(string text)
+		{
+			StringTokenizer st = new StopWordFilter(new LowerCaseFilter(new WordTokenizer(text)), stopwords);
+			if (stemmer != null)
+			{
+				st = new StemmingFilter(st, stemmer);
+			}
+			return st;
 		}
 	
 		/// <summary>

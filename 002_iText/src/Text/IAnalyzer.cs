@@ -1,7 +1,5 @@
 using System;
 
-using iText.Processor.txt;
-
 namespace iText.Text {
     /// <summary>
     /// An IAnalyzer provides the tokenization pipe process used to load
