@@ -11,7 +11,7 @@ using iText;
 
 using log4net;
 
-using Office;
+using Microsoft.Office.Interop.Office;
 
 namespace iMailLight
 {

@@ -10,7 +10,7 @@ using log4net.Config;
 
 using Extensibility;
 
-using Application = Outlook.Application;
+using Application = Microsoft.Office.Interop.Outlook.Application;
 
 namespace iMailLight
 {

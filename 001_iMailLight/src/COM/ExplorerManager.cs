@@ -57,6 +57,10 @@ namespace iMailLight.COM
                     oWrapper.Dispose();
                 }
             }
+            if ( _cp != null )
+            {
+                _cp.Unadvise( _cookie );
+            }
             OutlookInterface.DisposeObject( _explorers );
         }
 

@@ -43,6 +43,7 @@ namespace iMailLight.COM
             _addInManager = _parent.AddInManager;
 			_olExplorerClass = olExplorerClass;
             _tagSuffix = _olExplorerClass.CurrentFolder == null ? ".Store" : "." + _olExplorerClass.CurrentFolder.StoreID;
+            Advise();
         }
 
 

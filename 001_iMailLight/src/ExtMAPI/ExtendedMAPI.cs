@@ -7,6 +7,7 @@ using System.Text;
 using MAPI33;
 using MAPI33.MapiTypes;
 using __MAPI33__INTERNALS__;
+using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace iMailLight.ExtMAPI
 {

@@ -1,6 +1,6 @@
 using System;
 using log4net;
-using Outlook;
+using Microsoft.Office.Interop.Outlook;
 using iMailLight.ExtMAPI;
 using iMailLight.COM;
 using MAPI33;

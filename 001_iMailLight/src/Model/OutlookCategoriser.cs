@@ -2,8 +2,7 @@ using System;
 
 using iText;
 using iText.Knowledge;
-using iText.Util;
-using Outlook;
+using Microsoft.Office.Interop.Outlook;
 using iMailLight.COM;
 using MAPI33;
 using log4net;
@@ -278,6 +277,16 @@ namespace iMailLight.Model
 				// all progress events.
 				ReTrain(value);
 			}
+		}
+
+		/// <summary>
+		/// Getter/Setter fuer die Stoppwoerter des Analyzers des trainierten Modells; ein
+		/// folgendes ReTrain uebernimmt diesen Analyzer und damit die neue Liste.
+		/// </summary>
+		public System.Collections.Hashtable StopWords
+		{
+			get { return ((iText.Text.DefaultAnalyzer)cat.Analyzer).StopWords; }
+			set { ((iText.Text.DefaultAnalyzer)cat.Analyzer).StopWords = value; }
 		}
 
 		/// <summary>

@@ -1,8 +1,9 @@
 using System;
 using iText;
 using iText.Knowledge;
-using Outlook;
+using Microsoft.Office.Interop.Outlook;
 using MAPI33;
+using MapiTypes = MAPI33.MapiTypes;
 using iMailLight.ExtMAPI;
 using iMailLight.COM;
 using log4net;

@@ -1,7 +1,7 @@
 using System;
 using MAPI33;
 using iText.Knowledge;
-using Outlook;
+using Microsoft.Office.Interop.Outlook;
 using iMailLight.ExtMAPI;
 using iMailLight;
 using iMailLight.MailManagement;

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Outlook;
+using Microsoft.Office.Interop.Outlook;
 
 namespace iMailLight.Util
 {

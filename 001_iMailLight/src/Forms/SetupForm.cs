@@ -16,7 +16,7 @@ namespace iMailLight.Forms
 	/// iMailLight Setup Dialog
 	/// </summary>
 	[System.Runtime.InteropServices.ComVisibleAttribute(false)]
-	internal class SetupForm_old : System.Windows.Forms.Form
+	internal class SetupForm : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.Panel bottomPanel;
         private TabControl optionsTabControl;
@@ -55,7 +55,7 @@ namespace iMailLight.Forms
 		private ColumnHeader columnHeader5;
         private Label frameworkLabel;
 
-		public SetupForm_old(OutlookCategoriser outlookCategoriser)
+		public SetupForm(OutlookCategoriser outlookCategoriser)
 		{
 			InitializeComponent();
 
