@@ -76,6 +76,8 @@ namespace OutlookHost
 		/// <summary>One command a line, each run on the window's thread; the end of input quits.</summary>
 		private void ReadCommands()
 		{
+			// Commands run in the window thread's own context (its culture), as Outlook's events do.
+			ExecutionContext.SuppressFlow();
 			string line;
 			do
 			{
