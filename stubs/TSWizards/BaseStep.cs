@@ -67,6 +67,11 @@ namespace TSWizards
 	/// <summary>A step inside the wizard, below the banner with the wizard's Logo.</summary>
 	public class BaseInteriorStep : BaseStep
 	{
+		/// <summary>One line at the top: the step's own controls start below it.</summary>
+		public BaseInteriorStep()
+		{
+			Description.SetBounds(24, 0, 424, 16);
+		}
 	}
 
 	/// <summary>A first or last step, with the wizard's SideBarImage at its side.</summary>
