@@ -1,5 +1,5 @@
 // Stand-in for Outlook.exe: opens a mailbox folder, shows one plain main window, starts the add-in
-// as Outlook does and runs the commands read from standard input (DESIGN.md, "The host program").
+// as Outlook does and runs the commands read from standard input (README, "Starting the add-in").
 using System;
 using System.Collections;
 using System.IO;
@@ -63,10 +63,11 @@ namespace OutlookHost
 			reader.Start();
 		}
 
-		/// <summary>Closing the window shuts Outlook down: the explorer closes, then the add-in is told.</summary>
+		/// <summary>Closing the window shuts Outlook down: every explorer closes, then the add-in is told.</summary>
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
-			this.explorer.Close();
+			for (int i = 1; i <= this.application.Explorers.Count; i++)
+				((Outlook.ExplorerClass)this.application.Explorers.Item(i)).Close();
 			this.addIn.OnBeginShutdown(ref this.custom);
 			this.addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref this.custom);
 			Console.WriteLine("ok");
@@ -102,6 +103,9 @@ namespace OutlookHost
 						break;
 					case "open":
 						this.explorer.CurrentFolder = this.store.GetFolder(Path.Combine(this.store.Root, argument));
+						break;
+					case "window":
+						this.explorer = (Outlook.ExplorerClass)this.application.Explorers.Add(this.store.GetFolder(Path.Combine(this.store.Root, argument)), Type.Missing);
 						break;
 					case "select":
 						ArrayList mails = new ArrayList();
