@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using iText;
 using iText.Knowledge;
 using iText.Text;
@@ -94,6 +95,13 @@ namespace iText.Tests {
                 Assert.Equal("cooking", Classify(c, "Stir onions into the butter and add salt to the sauce."));
                 Assert.Equal(2, c.Categories.Count);
                 Assert.Null(c.Analyzer.getTokenizer("Garlic").Next());
+                c.train(Training());
+                Assert.Equal("cooking", Classify(c, "Stir onions into the butter and add salt to the sauce."));
+                Assert.Null(c.Analyzer.getTokenizer("Garlic").Next());
+                MemoryStream other = new MemoryStream();
+                new BinaryFormatter().Serialize(other, new Version(1, 2));
+                other.Position = 0;
+                Assert.Throws<ITextException>(() => Categoriser.LoadState(other));
             } finally {
                 File.Delete(file);
             }
@@ -102,10 +110,10 @@ namespace iText.Tests {
         [Theory]
         [InlineData(FVBuilderFactory.BuilderType.TF, 2.0)]
         [InlineData(FVBuilderFactory.BuilderType.Bin, 1.0)]
-        [InlineData(FVBuilderFactory.BuilderType.TFIDF, 3.16992500144)] // 2 ln(1 + 2/1) / ln(1 + 2/2)
+        [InlineData(FVBuilderFactory.BuilderType.TFIDF, 3.02588318946)] // 2 ln(1 + 3/1) / ln(1 + 3/2)
         public void BuildersWeighTerms(FVBuilderFactory.BuilderType type, double alphaPerBeta) {
             Categories cats = new Categories();
-            cats.Add(new MemCategory("x", "alpha alpha beta", "beta gamma"));
+            cats.Add(new MemCategory("x", "alpha alpha beta", "beta gamma", "delta"));
             CategoriserArgs args = new CategoriserArgs();
             args.FeatureSelector = new DFFeatureSelector(1);
             args.FeatureVectorBuilderType = type;

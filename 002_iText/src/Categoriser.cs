@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -42,6 +44,7 @@ namespace iText {
 
             knowledgeManager = (KnowledgeManager) info.GetValue("knowledge", typeof(KnowledgeManager));
             classifier = (IMultiClassClassifier) info.GetValue("classifier", typeof(IMultiClassClassifier));
+            ca = (CategoriserArgs) info.GetValue("args", typeof(CategoriserArgs));
         }
 
 
@@ -178,10 +181,46 @@ namespace iText {
                 }
             }
         }   
+        /// <summary>
+        /// Admits only the types a model is made of: iText's own, those of the programs built on
+        /// iText (their categories and documents), the types their fields are declared with and
+        /// the collections they are kept in.
+        /// </summary>
         private class MyBinder : SerializationBinder {
+            private Hashtable fieldTypes = new Hashtable();
+
+            public MyBinder() {
+                fieldTypes[typeof(Hashtable)] = true;
+                fieldTypes[typeof(ArrayList)] = true;
+            }
+
 	        public override Type BindToType(String assemblyName, String typeName) {
-		        return Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
+		        Type type = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
+                if(type == null || !(fieldTypes.Contains(type) || BuiltOnIText(type.Assembly))) {
+                    throw new SerializationException("Type not allowed in a model: " + typeName);
+                }
+                if(BuiltOnIText(type.Assembly)) {
+                    for(Type t = type; t != null; t = t.BaseType) {
+                        foreach(FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                            fieldTypes[field.FieldType] = true;
+                        }
+                    }
+                }
+                return type;
 	        }
+
+            private static bool BuiltOnIText(Assembly assembly) {
+                Assembly iText = typeof(Categoriser).Assembly;
+                if(assembly == iText) {
+                    return true;
+                }
+                foreach(AssemblyName name in assembly.GetReferencedAssemblies()) {
+                    if(name.FullName == iText.FullName) {
+                        return true;
+                    }
+                }
+                return false;
+            }
         }
 
 
@@ -194,6 +233,7 @@ namespace iText {
             log.Info("Serializing Categoriser");
             info.AddValue("knowledge", (object) knowledgeManager);            
             info.AddValue("classifier", (object) classifier);    
+            info.AddValue("args", ca);
         }
 
         #endregion
@@ -202,7 +242,9 @@ namespace iText {
 
         public void OnDeserialization(Object sender) {            
             log.Info("Categoriser De-Serialization finished.");
-            knowledgeManager.OnDeserialization(this);            
+            if(knowledgeManager!=null) {
+                knowledgeManager.OnDeserialization(this);
+            }
         }
         #endregion
     }

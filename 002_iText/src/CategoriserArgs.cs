@@ -1,3 +1,4 @@
+using System;
 using iText.Knowledge;
 using iText.Text;
 using iText.Classifier;
@@ -6,6 +7,7 @@ namespace iText {
     /// <summary>
     /// Summary description for CategoriserArgs.
     /// </summary>
+    [Serializable]
     public class CategoriserArgs {        
  
         public static CategoriserArgs DEFAULT = new CategoriserArgs();

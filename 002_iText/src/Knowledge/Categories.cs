@@ -171,10 +171,9 @@ namespace iText.Knowledge
 				if (ind > -1) 
 				{
 					_cats.RemoveAt(ind);
+					this.serial++;
+					OnRemoved(category);
 				}
-				// serial increments and Removed is raised even if the category was not found.
-				this.serial++;
-				OnRemoved(category);
 			}
 		}
 
@@ -189,9 +188,9 @@ namespace iText.Knowledge
 				int ind=this[category];
 				if (ind > -1) 
 				{
-					// Nothing changes here unless the category is found. The caller's object is
-					// flagged, which is the contained one or an equal copy.
-					category.NeedsLoad = true;
+					// Nothing changes here unless the category is found. The contained one is
+					// flagged, also when the caller passes an equal copy.
+					((Category) _cats[ind]).NeedsLoad = true;
 					this.serial++;
 					OnChanged(category);
 				}

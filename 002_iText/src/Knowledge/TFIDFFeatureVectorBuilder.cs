@@ -74,10 +74,9 @@ namespace iText.Knowledge
 				if (fVec[i] != 0) 
 				{
 
-					// The weight is tf * ln(1 + numDocs / df), using integer division. Example:
-					// numDocs 10, df 3 gives 10/3 = 3, so the weight is tf * ln 4. A df of 0
-					// throws DivideByZeroException.
-					fVec[i] = (fVec[i] * Math.Log(1 +  (numDocs / docFreq[i])));
+					// The weight is tf * ln(1 + numDocs / df). Example: numDocs 10, df 4 gives
+					// 10/4 = 2.5, so the weight is tf * ln 3.5.
+					fVec[i] = (fVec[i] * Math.Log(1 +  (numDocs / (double) docFreq[i])));
 				}
 			}
 
