@@ -44,7 +44,9 @@ namespace iText {
 
             knowledgeManager = (KnowledgeManager) info.GetValue("knowledge", typeof(KnowledgeManager));
             classifier = (IMultiClassClassifier) info.GetValue("classifier", typeof(IMultiClassClassifier));
-            ca = (CategoriserArgs) info.GetValue("args", typeof(CategoriserArgs));
+            // The arguments are not kept in the file: a later train uses the defaults with this
+            // model's analyzer (set in OnDeserialization).
+            ca = new CategoriserArgs();
         }
 
 
@@ -233,7 +235,6 @@ namespace iText {
             log.Info("Serializing Categoriser");
             info.AddValue("knowledge", (object) knowledgeManager);            
             info.AddValue("classifier", (object) classifier);    
-            info.AddValue("args", ca);
         }
 
         #endregion
@@ -244,6 +245,7 @@ namespace iText {
             log.Info("Categoriser De-Serialization finished.");
             if(knowledgeManager!=null) {
                 knowledgeManager.OnDeserialization(this);
+                ca.Analyzer = knowledgeManager.Analyzer;
             }
         }
         #endregion

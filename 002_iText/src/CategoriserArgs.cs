@@ -1,4 +1,3 @@
-using System;
 using iText.Knowledge;
 using iText.Text;
 using iText.Classifier;
@@ -7,7 +6,6 @@ namespace iText {
     /// <summary>
     /// Summary description for CategoriserArgs.
     /// </summary>
-    [Serializable]
     public class CategoriserArgs {        
  
         public static CategoriserArgs DEFAULT = new CategoriserArgs();

@@ -7,7 +7,6 @@ namespace iText.Knowledge
 	/// <summary>
 	/// Selects the features by their document frequency.
 	/// </summary>
-	[Serializable]
 	public class DFFeatureSelector : IFeatureSelector
 	{
 		/// <summary>
