@@ -117,6 +117,19 @@ namespace iMailLight.Tests
 			Assert.Single(drafts);
 			Assert.Equal("Subject: RE: meeting\n\nThanks for your mail.\nmeeting project budget report deadline \n",
 				File.ReadAllText(Path.Combine(Host.Mailbox, "Drafts", drafts[0])));
+			// an HTML mail's reply draft gets its text without the markup
+			File.Delete(Path.Combine(Host.Mailbox, "Drafts", drafts[0]));
+			string html = Path.Combine(Ui.Root, "new-html.html");
+			File.WriteAllText(html, "Subject: meeting\n\n<p>meeting <b>project</b> budget</p>\n");
+			Ui.Run(delegate { host.MailStore.Deliver(html); });
+			Assert.Contains("new-html.html", Host.Files("Work"));
+			drafts = Host.Files("Drafts");
+			Assert.Equal("Subject: RE: meeting\n\nThanks for your mail.\nmeeting project budget\n",
+				File.ReadAllText(Path.Combine(Host.Mailbox, "Drafts", drafts[0])));
+			// undo takes back the newest move first
+			Ui.Run(delegate { host.Manager.commandManager.UndoLast(); });
+			Assert.Contains("new-html.html", Host.Files("Inbox"));
+			Assert.Contains("new-private.txt", Host.Files("Private"));
 			host.Quit();
 		}
 

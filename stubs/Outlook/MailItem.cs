@@ -79,6 +79,7 @@ namespace Microsoft.Office.Interop.Outlook
 			MailItem mail = new MailItem(this.store, null);
 			mail.subject = prefix + this.subject;
 			mail.body = this.body;
+			mail.htmlBody = this.htmlBody;
 			return mail;
 		}
 	}

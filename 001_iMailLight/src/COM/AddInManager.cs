@@ -95,7 +95,7 @@ namespace iMailLight.COM
             OutlookCategory currentCategory = (OutlookCategory)Categoriser.Categories[currentFolder.EntryID];
             OutlookCategory destinationCategory = (OutlookCategory)sender.Data;
 
-            Outlook.MAPIFolder destinationFolder = olInterface.NameSpace.GetFolderFromID( destinationCategory.ID, Type.Missing );
+            Outlook.MAPIFolder destinationFolder = olInterface.NameSpace.GetFolderFromID( destinationCategory.ID, destinationCategory.StoreEntryID );
 
             // create temp list of mailitems to move
             ArrayList moveList = new ArrayList();
@@ -164,7 +164,7 @@ namespace iMailLight.COM
 				{
 					try
 					{
-						Outlook.MAPIFolder oFolder = OutlookInterface.GetInstance().NameSpace.GetFolderFromID( oOlCategory.ID, Type.Missing );
+						Outlook.MAPIFolder oFolder = OutlookInterface.GetInstance().NameSpace.GetFolderFromID( oOlCategory.ID, oOlCategory.StoreEntryID );
 						FolderHook oFolderHook = new FolderHook( oFolder );
 						oFolderHook.FolderRemove += new FolderRemoveHandler(folderRemoveWarning);
 						_folderHooks.Add(oFolderHook);

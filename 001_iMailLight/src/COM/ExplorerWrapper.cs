@@ -71,7 +71,7 @@ namespace iMailLight.COM
 
                 // Categories are keyed by folder EntryID, so a folder that is not a category
                 // yields null and the popup is disabled.
-                OutlookCategory currentCategory = (OutlookCategory)cat.Categories[_olExplorerClass.CurrentFolder.EntryID];
+                OutlookCategory currentCategory = _olExplorerClass.CurrentFolder == null ? null : (OutlookCategory)cat.Categories[_olExplorerClass.CurrentFolder.EntryID];
 
                 if (currentCategory != null)
                 {
@@ -301,7 +301,7 @@ namespace iMailLight.COM
             }
 
             // The toolbar is only usable in folders whose default items are mails.
-            _barControl.Enabled = ( _olExplorerClass.CurrentFolder.DefaultItemType == Outlook.OlItemType.olMailItem );
+            _barControl.Enabled = ( _olExplorerClass.CurrentFolder != null && _olExplorerClass.CurrentFolder.DefaultItemType == Outlook.OlItemType.olMailItem );
             UpdateUI();
         }
     }

@@ -27,10 +27,17 @@ namespace iMailLight.COM
         private void FolderHook_FolderRemove()
         {
             // Folders collections are 1-based. Finding the watched EntryID still among the
-            // siblings means some other folder was removed, so no event is raised.
+            // siblings means some other folder was removed, so no event is raised. Each sibling
+            // fetched is released once again.
             for (int i=1; i <= this._parentFolders.Count; i++)
             {
-                if (_parentFolders.Item(i).EntryID == _folder.EntryID)
+                Outlook.MAPIFolder sibling = _parentFolders.Item(i);
+                string entryID = sibling.EntryID;
+                if (Marshal.IsComObject(sibling))
+                {
+                    Marshal.ReleaseComObject(sibling);
+                }
+                if (entryID == _folder.EntryID)
                 {
                     return;
                 }

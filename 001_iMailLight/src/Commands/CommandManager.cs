@@ -10,9 +10,9 @@ namespace iMailLight.Commands
     public class CommandManager : IDisposable
     {
         /// <summary>
-        /// A queue, so UndoLast reverts the oldest command still held, not the newest.
+        /// A stack, so UndoLast reverts the newest command still held.
         /// </summary>
-        private Queue _mUndoQueue = new Queue();
+        private Stack _mUndoStack = new Stack();
 
         /// <summary>
         /// Konstruktor
@@ -30,7 +30,7 @@ namespace iMailLight.Commands
             if ( command != null )
             {
                 //Kommando in die Liste der ausgeführten Kommandos aufnehmen.
-                _mUndoQueue.Enqueue( command );
+                _mUndoStack.Push( command );
                 //Kommando ausführen
                 command.Execute();
             }
@@ -38,10 +38,10 @@ namespace iMailLight.Commands
 
 		public void UndoLast()
 		{
-			if ( _mUndoQueue.Count > 0 )
+			if ( _mUndoStack.Count > 0 )
 			{
 				// Undone commands are disposed and cannot be run again.
-				ICommand command = (ICommand)_mUndoQueue.Dequeue();
+				ICommand command = (ICommand)_mUndoStack.Pop();
 				command.Undo();
 				command.Dispose();
 			}
@@ -51,7 +51,7 @@ namespace iMailLight.Commands
         {
            get
            {
-              return( _mUndoQueue.Count);
+              return( _mUndoStack.Count);
            }
         }
 
@@ -60,8 +60,8 @@ namespace iMailLight.Commands
         /// </summary>
         public void Dispose()
         {
-           // Queued commands are disposed but stay in the queue.
-           foreach ( ICommand command in _mUndoQueue )
+           // Held commands are disposed but stay on the stack.
+           foreach ( ICommand command in _mUndoStack )
            {
                command.Dispose();
            }

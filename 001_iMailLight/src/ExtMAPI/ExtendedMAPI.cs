@@ -30,7 +30,7 @@ namespace iMailLight.ExtMAPI
         private IMAPISession m_session = null;
         /// <summary>
         /// Keyed by the ENTRYID object, so a store is reused only when the same key compares equal;
-        /// every cached store stays open until Disconnect disposes it.
+        /// every cached store stays open until Disconnect disposes it and empties the cache.
         /// </summary>
         private Hashtable m_stores = null;	// dictionary of opened stores by their ID
         private bool m_connected = false;
@@ -131,8 +131,7 @@ namespace iMailLight.ExtMAPI
         /// </summary>
         public void Connect()
         {
-            // Connecting twice is an error; with a session but no connected flag, nothing happens
-            // and no exception is thrown.
+            // Connecting twice is an error.
             if (m_connected && m_session != null)
             {
                 throw new MAPIException("Already connected to Extended MAPI, disconnect first");
@@ -148,6 +147,7 @@ namespace iMailLight.ExtMAPI
                     error = MAPI.LogonEx(IntPtr.Zero, null, null, MAPI.FLAGS.MAPI_EXTENDED | MAPI.FLAGS.MAPI_USE_DEFAULT | MAPI.FLAGS.MAPI_NO_MAIL, out m_session);
                     if (!Success(error))
                     {
+                        MAPI.Uninitialize();
                         throw new MAPIException("Could not logon to a MAPI session");
                     }
                     // Only reached after a successful logon, so this always sets the flag to true.
@@ -182,13 +182,17 @@ namespace iMailLight.ExtMAPI
 					m_session.Logoff(IntPtr.Zero, MAPISession.FLAGS.NONE);
 					m_session.Dispose();
 					MAPI.Uninitialize();
-					// Left set when any step above throws, so a later Connect treats the session
-					// as still present.
-					m_session = null;
 				}
 				catch
 				{
 					throw new MAPIException("Could not disconnect from Extended MAPI");
+				}
+				finally
+				{
+					// Released or not, neither the stores nor the session are used again, so a
+					// later Connect opens them anew.
+					m_stores.Clear();
+					m_session = null;
 				}
 			}
         }
@@ -290,6 +294,7 @@ namespace iMailLight.ExtMAPI
                 }
                 if (type != MAPI.TYPE.FOLDER)
                 {
+                    unknown.Dispose();
                     throw new MAPIException("Item is not a folder");
                 }
                 folder = (IMAPIFolder)unknown;
@@ -374,7 +379,7 @@ namespace iMailLight.ExtMAPI
                         // an empty string.
                         byte[] chars = new byte[size];
                         error = iStream.Read(chars, size, out bytesRead);
-                        if (error != Error.Success && bytesRead != size)
+                        if (error != Error.Success || bytesRead != size)
                         {
                             throw new MAPIException("Could not read from stream");
                         }
@@ -410,9 +415,10 @@ namespace iMailLight.ExtMAPI
             try
             {
                 Error error = MAPI33.Helpers.Property.Set(item, prop);
-                // Changes are saved even when the set failed, and the save result is not checked.
-                item.SaveChanges(MAPIProp.FLAGS.NONE);
-                if (error == Error.Success)
+                // Changes are saved even when the set failed; only a set and a save that both
+                // succeed count as success.
+                Error saved = item.SaveChanges(MAPIProp.FLAGS.NONE);
+                if (error == Error.Success && saved == Error.Success)
                 {
                     return true;
                 }

@@ -231,7 +231,7 @@ namespace iMailLight.Forms
 					if(cat.Valid)
 					{
 						item = new ListViewItem(cat.Name);
-						targetFolder = OutlookInterface.GetInstance().NameSpace.GetFolderFromID(cat.ID,Type.Missing);
+						targetFolder = OutlookInterface.GetInstance().NameSpace.GetFolderFromID(cat.ID,(object)cat.StoreEntryID);
 						item.Tag = cat;
 						item.SubItems.Add(OutlookInterface.GetFolderPath(targetFolder));
 						
@@ -559,6 +559,7 @@ namespace iMailLight.Forms
 					}
 				}catch(Exception){}	
 			}
+			openFileDialog.Dispose();
 		}
 
 		private void OnTrainingBegins(object sender, System.EventArgs e)

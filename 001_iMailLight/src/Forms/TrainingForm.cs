@@ -53,10 +53,11 @@ namespace iMailLight.Forms
 			trainingLabel.Text = rm.GetString("trainingForm.trainingLabel");
 			
 			this.categoriser = categoriser;
-			// The load and training progress events are subscribed here and never removed, so the
-			// categoriser keeps this form reachable after it closes.
+			// The progress and finish events are subscribed here and removed again when the
+			// training has finished and the form closes.
 			categoriser.LoadProcess += new ProgressUpdateHandler(onLoadProcess);
 			categoriser.TrainingProcess += new ProgressUpdateHandler(onTrainingProcess);
+			categoriser.TrainingFinished += new System.EventHandler(onTrainingFinished);
 		}
 
 		/// <summary>
@@ -150,13 +151,9 @@ namespace iMailLight.Forms
 		/// <param name="sender">Das aufrufende Objekt</param>
 		/// <param name="e">Eventargumente</param>
 		private void TrainingForm_Activated(object sender, System.EventArgs e) {
-			// Unsubscribing first makes the TrainingFinished subscription below happen only on the
-			// first activation; without it each reactivation would add another Close handler.
+			// Unsubscribing first makes this run only on the first activation.
 			this.Activated -= new System.EventHandler(this.TrainingForm_Activated);
 			this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-			// The finish subscription is deferred to activation, so a TrainingFinished raised
-			// before the form is first activated does not close it.
-			categoriser.TrainingFinished += new System.EventHandler(onTrainingFinished);
 		}
 
 		/// <summary>
@@ -165,6 +162,9 @@ namespace iMailLight.Forms
 		/// <param name="sender">Das aufrufende Objekt</param>
 		/// <param name="e">Eventargumente</param>
 		private void onTrainingFinished(object sender, System.EventArgs e) {
+			categoriser.LoadProcess -= new ProgressUpdateHandler(onLoadProcess);
+			categoriser.TrainingProcess -= new ProgressUpdateHandler(onTrainingProcess);
+			categoriser.TrainingFinished -= new System.EventHandler(onTrainingFinished);
 			this.Close();
 		}
 		

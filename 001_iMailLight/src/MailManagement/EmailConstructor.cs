@@ -60,11 +60,11 @@ namespace iMailLight.MailManagement
 			try
 			{
 				string oldText = iMailLight.ExtMAPI.ExtendedMAPI.GetPotentialLargeString(message, MAPI33.Tags.PR_BODY);
-				// An empty plain body falls back to the HTML body, so the new Body can end up
-				// holding raw HTML markup behind the added text.
+				// An empty plain body falls back to the HTML body, without its markup, as the new
+				// Body is plain text.
 				if(oldText.Length==0)
 				{
-					oldText = iMailLight.ExtMAPI.ExtendedMAPI.GetPotentialLargeString(message,MAPI33.Tags.PR_BODY_HTML);
+					oldText = iMailLight.Model.OutlookDocument.StripHTML(iMailLight.ExtMAPI.ExtendedMAPI.GetPotentialLargeString(message,MAPI33.Tags.PR_BODY_HTML));
 				}
 				// The new text goes in front of the old body, so "Note: " + "Hello" becomes "Note:
 				// Hello".

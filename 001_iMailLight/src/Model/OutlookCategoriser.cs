@@ -141,6 +141,7 @@ namespace iMailLight.Model
 
 				// Train the classifier with categories and save the trained knowledge base for later use.
 				cat.train(categories);
+				categories.Progress -= new ProgressHandler(OnLoadProcess);
 
 				// Save takes the same lock again, which works because Monitor locks are reentrant
 				// on the same thread.

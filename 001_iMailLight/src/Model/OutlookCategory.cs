@@ -201,7 +201,7 @@ namespace iMailLight.Model
 				using(contentsTable) 
 				{
 					// find EntryID
-					Tags[] propsToRetrieve = new Tags[]{Tags.PR_ENTRYID, Tags.PR_SEARCH_KEY};
+					Tags[] propsToRetrieve = new Tags[]{Tags.PR_ENTRYID, Tags.PR_SEARCH_KEY, Tags.PR_MESSAGE_CLASS};
 					SortOrder sortOrder = new SortOrder();
 					// The newest mail comes first, so the single QueryRows call below keeps the
 					// MAX_ROWS most recently delivered messages.
@@ -224,7 +224,8 @@ namespace iMailLight.Model
 					}
 					
 					// A GE comparison against "IPM." keeps every message class that sorts at or
-					// after that prefix, which is not only classes starting with it.
+					// after that prefix, which is not only classes starting with it; the rows
+					// below keep those that start with it.
 					MapiRestrictions.Compare messageClassRestriction = new MapiRestrictions.Compare(Tags.PR_MESSAGE_CLASS, MapiRestrictions.Compare.TYPES.GE, 
 						new MapiTypes.MapiString(Tags.PR_MESSAGE_CLASS, "IPM."));
 
@@ -243,12 +244,13 @@ namespace iMailLight.Model
 					{
 						throw new MAPIException("Error: " + hr.ToString());
 					}
-					// rowSet is two-dimensional, so Length counts every cell; with 2 columns and
-					// 100 rows that is 200 cells and 100 iterations.
+					// rowSet is two-dimensional, so Length counts every cell; with 3 columns and
+					// 100 rows that is 300 cells and 100 iterations.
 					for(int i=0; i<rowSet.Length/propsToRetrieve.Length; i++)
 					{
 						// if value is an error do not crash (this is soft error)
-						if(rowSet[i,0] is MapiTypes.MapiBinary && rowSet[i,1] is MapiTypes.MapiBinary)
+						if(rowSet[i,0] is MapiTypes.MapiBinary && rowSet[i,1] is MapiTypes.MapiBinary
+							&& rowSet[i,2] is MapiTypes.MapiString && ((MapiTypes.MapiString)rowSet[i,2]).Value.StartsWith("IPM."))
 						{
 							ENTRYID entryid = ENTRYID.Create(rowSet[i,0]);
 							ENTRYID searchkey = ENTRYID.Create(rowSet[i,1]);

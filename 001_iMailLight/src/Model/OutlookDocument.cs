@@ -245,7 +245,7 @@ namespace iMailLight.Model
 		/// </summary>
 		/// <param name="input">The input HTML</param>
 		/// <returns>The input without any HTML</returns>
-		private static string StripHTML(string input)
+		internal static string StripHTML(string input)
 		{ 
 			if (input == null)
 			{

@@ -166,10 +166,14 @@ namespace iMailLight.Util
         {
             if (file != "" && file != null && folder != "" && folder != null)
             {
-                // If reading fails, the error is shown and "" comes back, so the keys become ""
-                // and "_content".
+                // If reading fails, the error is shown and "" comes back; the folder then keeps
+                // its old template.
                 string templateName = readTemplateName(file);
                 string templateText = readTemplateText(file);
+                if (templateName == "" || templateText == "")
+                {
+                    return;
+                }
 
                 if (this[folder] != null)
                 {
@@ -193,9 +197,10 @@ namespace iMailLight.Util
                 string templateName = null;
                 // The stream is opened only to get the full path from fs.Name, and to fail early
                 // if the file cannot be opened.
-                FileStream fs = new FileStream(choice, FileMode.Open, FileAccess.Read, FileShare.Write);
-                templateName = getName(fs.Name);
-                fs.Close();
+                using (FileStream fs = new FileStream(choice, FileMode.Open, FileAccess.Read, FileShare.Write))
+                {
+                    templateName = getName(fs.Name);
+                }
                 return templateName;
             }
             catch (Exception e)
