@@ -198,10 +198,11 @@ namespace iText {
 
 	        public override Type BindToType(String assemblyName, String typeName) {
 		        Type type = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
-                if(type == null || !(fieldTypes.Contains(type) || BuiltOnIText(type.Assembly))) {
+                bool builtOnIText = type != null && BuiltOnIText(type.Assembly);
+                if(!builtOnIText && (type == null || !fieldTypes.Contains(type))) {
                     throw new SerializationException("Type not allowed in a model: " + typeName);
                 }
-                if(BuiltOnIText(type.Assembly)) {
+                if(builtOnIText) {
                     for(Type t = type; t != null; t = t.BaseType) {
                         foreach(FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
                             fieldTypes[field.FieldType] = true;
