@@ -234,8 +234,8 @@ namespace iText {
 
         public void GetObjectData(SerializationInfo info, StreamingContext context) {
             log.Info("Serializing Categoriser");
-            info.AddValue("knowledge", (object) knowledgeManager);            
-            info.AddValue("classifier", (object) classifier);    
+            info.AddValue("knowledge", knowledgeManager);            
+            info.AddValue("classifier", classifier);    
         }
 
         #endregion

@@ -60,19 +60,19 @@ namespace iText.Knowledge
 		{
 			FeatureVector fVec = new FeatureVector();
 			StringTokenizer st = analyzer.getTokenizer(doc.getContent());
-			Token obj = st.Next();
-			while (obj != null) 
+			Token token = st.Next();
+			while (token != null) 
 			{
 				// Tokens not in the filtered index are ignored. Lookup is by exact token text
 				// after analysis.
-				Index.IndexEntry ie = (Index.IndexEntry) index.word2Index[obj.Text];
+				Index.IndexEntry ie = (Index.IndexEntry) index.word2Index[token.Text];
 				if (ie != null) 
 				{
 					// Repeated terms still give 1, so the vector is binary. It is not normalised,
 					// unlike TF-IDF.
 					fVec[ie.Index] = 1;
 				}
-				obj = st.Next();
+				token = st.Next();
 			}
 			if (LOG.IsDebugEnabled) 
 			{

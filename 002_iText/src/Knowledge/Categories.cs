@@ -234,16 +234,16 @@ namespace iText.Knowledge
 			{
 				// Each category advances progress by an equal share, whether or not it needed
 				// loading. Example: 4 categories give steps of 25.
-				double c = 100/(double) Count;
-				double p = 0;
+				double step = 100/(double) Count;
+				double progress = 0;
 				foreach (Category cat in _cats)
 				{
 					if (cat.NeedsLoad)
 					{
 						cat.Load();
 					}
-					p = p + c;
-					OnProgress(p);
+					progress = progress + step;
+					OnProgress(progress);
 				}
 			}      
 			// 100 is reported even when there are no categories, so listeners always see
@@ -263,7 +263,7 @@ namespace iText.Knowledge
 				for (int i = 0; i < _cats.Count; i++) 
 				{
 					// The argument's Equals is used, so a null cat throws here.
-					if (cat.Equals((Category) _cats[i]))
+					if (cat.Equals(_cats[i]))
 					{
 						return i;
 					}
@@ -322,8 +322,8 @@ namespace iText.Knowledge
 			{
 				foreach (Document doc in cat.Documents) 
 				{
-					// Document does not override Equals in the shown code, so the match is
-					// presumably by reference.
+					// searchDoc's Equals decides: by reference, unless the document's class overrides
+					// it.
 					if (searchDoc.Equals(doc)) 
 					{
 						return true;

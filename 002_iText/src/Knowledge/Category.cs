@@ -127,13 +127,11 @@ namespace iText.Knowledge
 		/// <returns>true, if categories are the same, otherwise false.</returns>
 		public override bool Equals(object obj)
 		{
-			Category cat;
 			if (obj is Category)
 			{
-				cat = (Category) obj;
                 // Identity is the ID alone, so two categories with different names but the same ID
                 // are equal, and Categories.Add rejects the second one.
-                return cat.ID == this.ID;
+                return ((Category) obj).ID == this.ID;
 			}
 			return false;
 		}

@@ -70,7 +70,7 @@ namespace iText.Knowledge
 			}
 			set
 			{
-				insertDimension(index, (double) value);
+				insertDimension(index, value);
 			}
 		}
 
@@ -100,8 +100,7 @@ namespace iText.Knowledge
 			{
 				eSum += (this[i]*this[i]);
 			}
-			eSum = Math.Sqrt(eSum);
-			return eSum;
+			return Math.Sqrt(eSum);
 		}
 
 		/// <summary>
@@ -110,10 +109,10 @@ namespace iText.Knowledge
 		/// <returns>this vector</returns>
 		public FeatureVector Normalize()
 		{
-			double eSum = EuklNorm;
+			double norm = EuklNorm;
 			// A zero vector is returned unchanged, which avoids dividing by zero. Callers later
 			// drop such vectors as carrying no information.
-			if (eSum != 0) 
+			if (norm != 0) 
 			{
 				for (int i = 0; i < Dimension; i++) 
 				{
@@ -122,7 +121,7 @@ namespace iText.Knowledge
 					{
 						// Example: (3, 4) has norm 5 and becomes (0.6, 0.8). The setter
 						// invalidates the cached self dot product.
-						this[i] = vec_i / eSum;
+						this[i] = vec_i / norm;
 					}
 				}
 			}

@@ -144,21 +144,21 @@ namespace iText.Knowledge
 		{
 			IList termCnt = new ArrayList();
 			StringTokenizer st = analyzer.getTokenizer(text);
-			Token obj = st.Next();
-			while (obj != null) 
+			Token token = st.Next();
+			while (token != null) 
 			{
 				// This is a linear search, relying on Term.Equals, so counting is quadratic in the
 				// number of distinct terms.
-				int i = termCnt.IndexOf(new Term(obj.Text));
+				int i = termCnt.IndexOf(new Term(token.Text));
 				if (i == -1) 
 				{
-					termCnt.Add(new Term(obj.Text));
+					termCnt.Add(new Term(token.Text));
 				} 
 				else 
 				{
 					((Term) termCnt[i]).count++;
 				}
-				obj = st.Next();        
+				token = st.Next();        
 			}
 
 			foreach (Term t in termCnt) 

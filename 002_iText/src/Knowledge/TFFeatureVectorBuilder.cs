@@ -57,11 +57,11 @@ namespace iText.Knowledge
 		{
 			FeatureVector fVec = new FeatureVector();
 			StringTokenizer st = analyzer.getTokenizer(doc.getContent());
-			Token obj = st.Next();
-			while (obj != null) 
+			Token token = st.Next();
+			while (token != null) 
 			{
 				// Tokens absent from the filtered index are skipped, so only kept features count.
-				Index.IndexEntry ie = (Index.IndexEntry) index.word2Index[obj.Text];
+				Index.IndexEntry ie = (Index.IndexEntry) index.word2Index[token.Text];
 				if (ie != null) 
 				{
 					// Each occurrence adds 1, so the value is the raw count in the document. The
@@ -69,7 +69,7 @@ namespace iText.Knowledge
 					// empty vector.
 					fVec[ie.Index] = fVec[ie.Index] + 1;
 				}
-				obj = st.Next();
+				token = st.Next();
 			}
 			if (LOG.IsDebugEnabled) 
 			{

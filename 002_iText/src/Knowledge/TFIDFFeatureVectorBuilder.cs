@@ -55,10 +55,10 @@ namespace iText.Knowledge
 			// afterwards would overflow it.
 			int[] docFreq = new int[this.index.Count];
 			StringTokenizer st = analyzer.getTokenizer(doc.getContent());
-			Token obj = st.Next();
-			while (obj != null) 
+			Token token = st.Next();
+			while (token != null) 
 			{
-				Index.IndexEntry ie = (Index.IndexEntry) index.word2Index[obj.Text];
+				Index.IndexEntry ie = (Index.IndexEntry) index.word2Index[token.Text];
 				if (ie != null) 
 				{
 					// The raw term count is accumulated first, and weighting happens in the loop
@@ -66,7 +66,7 @@ namespace iText.Knowledge
 					fVec[ie.Index] = fVec[ie.Index] + 1;
 					docFreq[ie.Index] = ie.DF;
 				}
-				obj = st.Next();
+				token = st.Next();
 			}
 
 			for (int i = 0; i < fVec.Dimension; i++) 

@@ -36,14 +36,14 @@ namespace iText.Text
 		public override Token Next() 
 		{
 			// Null marks the end of the stream and is passed through unchanged.
-			Token obj = stok.Next();
-			if(obj != null) 
+			Token token = stok.Next();
+			if(token != null) 
 			{
 				// The token is changed in place, so the stemmer must receive lowercased text.
-				obj.Text = stemmer.Stem(obj.Text);
+				token.Text = stemmer.Stem(token.Text);
 			}
 			
-			return obj;
+			return token;
 		}
 	}
 }
