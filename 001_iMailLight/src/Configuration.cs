@@ -107,8 +107,7 @@ namespace iMailLight
     {
       get
       {
-        IList entries = (IList) this.applicationStorage["classifiedDocuments"];
-        return entries;
+        return (IList) this.applicationStorage["classifiedDocuments"];
       }
       set
       {

@@ -131,11 +131,11 @@ namespace iMailLight.COM
             _explorerManager.UpdateUI();
         }
 
-        private void InitCatFolderHook()
+        private void InitFolderHooks()
         {
             //check categories for folderhooks
-			Outlook.MAPIFolder oRootFolder = OutlookInterface.GetInstance().NameSpace.GetDefaultFolder( Outlook.OlDefaultFolders.olFolderInbox );
-			_folderHook = new FolderHook( oRootFolder );
+			Outlook.MAPIFolder inbox = OutlookInterface.GetInstance().NameSpace.GetDefaultFolder( Outlook.OlDefaultFolders.olFolderInbox );
+			_folderHook = new FolderHook( inbox );
 			_folderHook.ItemAdd += new ItemAddHandler( folderHook_ItemAdd );
 
 			InitCatFolderHooks();
@@ -212,7 +212,7 @@ namespace iMailLight.COM
                     _categorizer.Load();
 
                     _explorerManager.Init();
-                    InitCatFolderHook();
+                    InitFolderHooks();
                 }
             }
             catch ( iText.ITextException )

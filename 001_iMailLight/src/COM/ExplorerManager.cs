@@ -35,12 +35,12 @@ namespace iMailLight.COM
 			log.Debug( "Registering new Explorer..." );
             // The cast to ExplorerClass is required because the wrapper reads CommandBars and
             // CurrentFolder from the class type; a non-class explorer object throws here.
-            ExplorerWrapper newExplorer = new ExplorerWrapper( this, (Outlook.ExplorerClass)newOlExplorer );
-            _explorerWrappers.Add( newExplorer );
+            ExplorerWrapper newWrapper = new ExplorerWrapper( this, (Outlook.ExplorerClass)newOlExplorer );
+            _explorerWrappers.Add( newWrapper );
 			// Calling FolderSwitch at once builds the toolbar and sets its enabled state for the
 			// folder the window opened on, without waiting for the first event.
-			newExplorer.FolderSwitch();
-            return newExplorer;
+			newWrapper.FolderSwitch();
+            return newWrapper;
 		}
 
         /// <summary>

@@ -67,11 +67,11 @@ namespace iMailLight.COM
                 && _addInManager.Categoriser != null
                 && _addInManager.Categoriser.Categories != null)
             {
-                OutlookCategoriser cat = (OutlookCategoriser)_addInManager.Categoriser;
+                OutlookCategoriser categoriser = _addInManager.Categoriser;
 
                 // Categories are keyed by folder EntryID, so a folder that is not a category
                 // yields null and the popup is disabled.
-                OutlookCategory currentCategory = _olExplorerClass.CurrentFolder == null ? null : (OutlookCategory)cat.Categories[_olExplorerClass.CurrentFolder.EntryID];
+                OutlookCategory currentCategory = _olExplorerClass.CurrentFolder == null ? null : (OutlookCategory)categoriser.Categories[_olExplorerClass.CurrentFolder.EntryID];
 
                 if (currentCategory != null)
                 {
@@ -107,7 +107,7 @@ namespace iMailLight.COM
                     SortedList sortedCategories = new SortedList();
 
                     //build new cat childen & query category property
-                    foreach (iText.Knowledge.Category c in cat.Categories)
+                    foreach (iText.Knowledge.Category c in categoriser.Categories)
                     {
                         OutlookCategory oc = (OutlookCategory)c;
                         // Category names are used as keys, so a second category with the same name
@@ -127,7 +127,7 @@ namespace iMailLight.COM
                             }
                             // Comparison is by reference, so only the very category object found
                             // for the current folder is disabled.
-                            newButton.Enabled = currentCategory == oc ? false : true;
+                            newButton.Enabled = currentCategory != oc;
                         }
                     }
                 }
@@ -168,7 +168,7 @@ namespace iMailLight.COM
                 {
                     // An existing "IMailLight" bar is reused; if the lookup throws, a temporary
                     // bar is added at the top.
-                    _barControl = (Office.CommandBar)olCommandBars["IMailLight"];
+                    _barControl = olCommandBars[UIContainerTag];
                 }
                 catch (Exception)
                 {

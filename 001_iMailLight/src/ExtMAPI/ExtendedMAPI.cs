@@ -245,7 +245,7 @@ namespace iMailLight.ExtMAPI
             IMessage message = GetMAPIMessage(item);
             using (message)
             {
-                return GetUniqueEntryID((MAPIProp)message);
+                return GetUniqueEntryID(message);
             }
         }
 
@@ -377,14 +377,14 @@ namespace iMailLight.ExtMAPI
                         int bytesRead = 0;
                         // Buffer sized from Stat; when Stat fails the size is 0 and the result is
                         // an empty string.
-                        byte[] chars = new byte[size];
-                        error = iStream.Read(chars, size, out bytesRead);
+                        byte[] bytes = new byte[size];
+                        error = iStream.Read(bytes, size, out bytesRead);
                         if (error != Error.Success || bytesRead != size)
                         {
                             throw new MAPIException("Could not read from stream");
                         }
                         // Bytes are decoded with the system's default ANSI code page.
-                        sValue = ConvertByteToString(chars);
+                        sValue = ConvertByteToString(bytes);
                     }
                 }
                 else
@@ -405,12 +405,7 @@ namespace iMailLight.ExtMAPI
 
         public static bool SetNewMailBody(MAPIProp item, string newBody)
         {
-            MAPI33.MapiTypes.Value prop;
-            MapiString mapiStringProp = null;
-            mapiStringProp = new MapiString(
-                    Tags.PR_BODY,
-                    newBody);
-            prop = mapiStringProp;
+            MAPI33.MapiTypes.Value prop = new MapiString(Tags.PR_BODY, newBody);
 
             try
             {
@@ -439,11 +434,9 @@ namespace iMailLight.ExtMAPI
             }
         }
 
-        private static string ConvertByteToString(byte[] characters)
+        private static string ConvertByteToString(byte[] bytes)
         {
-            Encoding enc = Encoding.Default;
-            string constructedString = enc.GetString(characters);
-            return constructedString;
+            return Encoding.Default.GetString(bytes);
         }
 
         private static uint GetStreamSize(IStream stream)

@@ -220,18 +220,16 @@ namespace iMailLight.Forms
 			}
 			set
 			{
-				OutlookCategory cat;
 				ListViewItem item;
 				Outlook.MAPIFolder targetFolder;
 				string templateName;
 				// Rows are appended, so setting this twice without clearing leaves duplicate rows.
-				foreach(OutlookCategory category in value )
+				foreach(OutlookCategory cat in value )
 				{
-					cat = category;
 					if(cat.Valid)
 					{
 						item = new ListViewItem(cat.Name);
-						targetFolder = OutlookInterface.GetInstance().NameSpace.GetFolderFromID(cat.ID,(object)cat.StoreEntryID);
+						targetFolder = OutlookInterface.GetInstance().NameSpace.GetFolderFromID(cat.ID,cat.StoreEntryID);
 						item.Tag = cat;
 						item.SubItems.Add(OutlookInterface.GetFolderPath(targetFolder));
 						
@@ -292,21 +290,18 @@ namespace iMailLight.Forms
 
 		private Categories getCategories() 
 		{
-			Categories folderArray = new Categories();
+			Categories categories = new Categories();
 			foreach(System.Windows.Forms.ListViewItem item in this.listCategories.Items)
 			{
-				folderArray.Add((OutlookCategory) item.Tag);
+				categories.Add((OutlookCategory) item.Tag);
 			}
-			return folderArray;
+			return categories;
 		}
 
 		
 		protected void AddCategory()
 		{
-			AddCategoryForm form = null;
-			OutlookCategory newCategory;
-
-			using(form = new AddCategoryForm())
+			using(AddCategoryForm form = new AddCategoryForm())
 			{
 				if(form.ShowDialog() == DialogResult.OK)
 				{
@@ -318,9 +313,7 @@ namespace iMailLight.Forms
 							MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					}
 					// target folder und name hinzufügen
-					newCategory = new OutlookCategory(form.FolderName, form.Folder.EntryID, form.Folder.StoreID, form.TargetFolder.EntryID, form.Recursive);
-
-					AddCategory(newCategory);
+					AddCategory(new OutlookCategory(form.FolderName, form.Folder.EntryID, form.Folder.StoreID, form.TargetFolder.EntryID, form.Recursive));
 				}
 				// The dialog's folder objects are released whether the dialog was confirmed or
 				// cancelled.
@@ -339,7 +332,7 @@ namespace iMailLight.Forms
 				item.ImageIndex = 1;
 				// The folder is looked up with its store ID so folders outside the default store
 				// can be resolved.
-				item.SubItems.Add(OutlookInterface.GetFolderPath(OutlookInterface.GetInstance().NameSpace.GetFolderFromID(newCategory.ID, (object)newCategory.StoreEntryID)));
+				item.SubItems.Add(OutlookInterface.GetFolderPath(OutlookInterface.GetInstance().NameSpace.GetFolderFromID(newCategory.ID, newCategory.StoreEntryID)));
 				item.SubItems.Add(" - ");
 				this.listCategories.Items.Add(item);
 				this.changed = true;
@@ -355,11 +348,11 @@ namespace iMailLight.Forms
 
 		public void AddDefaultInbox()
 		{
-			OutlookInterface _outlooki     = OutlookInterface.GetInstance();
+			OutlookInterface outlook = OutlookInterface.GetInstance();
 
-			if(_outlooki != null)
+			if(outlook != null)
 			{
-				Outlook.MAPIFolder inbox = (Outlook.MAPIFolder)_outlooki.NameSpace.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderInbox);
+				Outlook.MAPIFolder inbox = outlook.NameSpace.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderInbox);
 
 				if(inbox != null)
 				{
@@ -371,14 +364,14 @@ namespace iMailLight.Forms
 			}
 		}
 
-		private bool ContainsCategory(OutlookCategory cat1)
+		private bool ContainsCategory(OutlookCategory category)
 		{
 			foreach(System.Windows.Forms.ListViewItem item in this.listCategories.Items)
 			{
-				OutlookCategory cat2 = (OutlookCategory)item.Tag;
+				OutlookCategory listed = (OutlookCategory)item.Tag;
 				// A category counts as present if it equals an existing one or has the same name,
 				// so two folders can never share a name in the list.
-				if(cat1.Equals(cat2) || cat1.Name==cat2.Name)
+				if(category.Equals(listed) || category.Name==listed.Name)
 				{
 					return true;
 				}
@@ -508,9 +501,8 @@ namespace iMailLight.Forms
 			iMailLight.Util.SuggestedResponder sr = new iMailLight.Util.SuggestedResponder();
 			iMailLight.Util.RegistryOperations reg = new iMailLight.Util.RegistryOperations();
 			OpenFileDialog openFileDialog = new OpenFileDialog();
-			string fn = "";
 			/// STEP 2. Get the templates folder
-			string folder = this.listCategories.Items[indexSel].Text;
+			string categoryName = this.listCategories.Items[indexSel].Text;
 			string installationPath = reg.getInstallationPath();
 			string templatesFolder = installationPath + "\\templates";
 
@@ -531,9 +523,8 @@ namespace iMailLight.Forms
 			
 			if(openFileDialog.ShowDialog() == DialogResult.OK)
 			{
-				fn = openFileDialog.FileName;
-				sr.setReplyTemplate(folder,fn);
-				string templateName = sr.getTemplateNameForFolder(folder);
+				sr.setReplyTemplate(categoryName,openFileDialog.FileName);
+				string templateName = sr.getTemplateNameForFolder(categoryName);
 				System.Windows.Forms.ListViewItem changedItem = this.listCategories.Items[indexSel];
 				// The name is read back from the responder so the list shows what was actually
 				// stored.
@@ -543,7 +534,7 @@ namespace iMailLight.Forms
 			{
 				// Cancelling the file dialog clears the category's template; it does not leave the
 				// template unchanged.
-				sr.removeReplyTemplate(folder);
+				sr.removeReplyTemplate(categoryName);
 				try
 				{
 					System.Windows.Forms.ListViewItem selectedItem = this.listCategories.Items[indexSel];

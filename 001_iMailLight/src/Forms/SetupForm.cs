@@ -507,8 +507,7 @@ namespace iMailLight.Forms
 			// validation fails, the dialog stays open and they stay set in memory, but config.Save
 			// is not reached.
 			Configuration config = Configuration.GetInstance();
-			System.Collections.Hashtable words = this.GetWordHash(this.stopWordsTextBox.Text);
-			m_OutlookCategoriser.StopWords = words;
+			m_OutlookCategoriser.StopWords = this.GetWordHash(this.stopWordsTextBox.Text);
 
 			config.UseSubject = this.useSubjectCheckBox.Checked;
 			config.StripHtml = this.stripHtmlCheckBox.Checked;
@@ -529,8 +528,7 @@ namespace iMailLight.Forms
 				}
 				else
 				{
-					Categories cats = this.categoryChooser.Categories;
-					m_OutlookCategoriser.ReTrain(cats);
+					m_OutlookCategoriser.ReTrain(this.categoryChooser.Categories);
 				}
 			}
 			// After any retraining from the chooser, Load refreshes the categoriser's state.
@@ -576,13 +574,10 @@ namespace iMailLight.Forms
 		{
 			Hashtable result = new Hashtable();
 			if (input == null) return result;
-			string[] inwors = null;
 
 			// The pattern ", *" splits on a comma plus any spaces after it. Other whitespace, such
 			// as line breaks, is removed later by Trim.
-			inwors = Regex.Split(input, ", *");
-
-			foreach (string word in inwors)
+			foreach (string word in Regex.Split(input, ", *"))
 			{
 				try
 				{

@@ -75,7 +75,7 @@ namespace iMailLight.MailManagement
 			{
 				if(message!=null)
 				{
-					((System.IDisposable)message).Dispose();
+					message.Dispose();
 				}
 			}
 		}
@@ -112,7 +112,7 @@ namespace iMailLight.MailManagement
 		{
 			if(eMailItem!=null)
 			{
-				htmlText = eMailItem.Body;
+				bodyText = eMailItem.Body;
 				att = eMailItem.Attachments;
 			}
 		}

@@ -22,7 +22,7 @@ namespace iMailLight.Model
 		/// <summary>
 		/// Klassifizierungsengine des iText-Dokumentklassifizierers.
 		/// </summary>
-		private iText.Categoriser cat = null;
+		private iText.Categoriser categoriser = null;
 		
 		/// <summary>
 		/// Singleton EventHandler zur Erhöhung der Fortschrittsanzeige
@@ -129,9 +129,9 @@ namespace iMailLight.Model
 			{
 				// A fresh Categoriser is built on every retrain, so the previous model is dropped
 				// only once this lock is held.
-				cat = new Categoriser(args);
+				categoriser = new Categoriser(args);
 				// Add a listener to the classifier, so we can track it's progress.
-				cat.Progress += new ProgressHandler(OnTrainingProcess); // just forward iText progress handler
+				categoriser.Progress += new ProgressHandler(OnTrainingProcess); // just forward iText progress handler
 				
 				// Forward the progress for loading the categories
 				categories.Progress += new ProgressHandler(OnLoadProcess); // just forward document loader progress handler
@@ -140,7 +140,7 @@ namespace iMailLight.Model
 				OnTrainingBegins();
 
 				// Train the classifier with categories and save the trained knowledge base for later use.
-				cat.train(categories);
+				categoriser.train(categories);
 				categories.Progress -= new ProgressHandler(OnLoadProcess);
 
 				// Save takes the same lock again, which works because Monitor locks are reentrant
@@ -164,11 +164,11 @@ namespace iMailLight.Model
 			// Taking the analyzer from existing categoriser - this is not cool but
 			// it is a quick fix for different analyzers per categoriser session
 			// but the same analyzer in the categoriser instance
-			if (cat != null)
+			if (categoriser != null)
 			{
-				// Reusing the current analyzer keeps tokenisation the same across retrains; cat is
+				// Reusing the current analyzer keeps tokenisation the same across retrains; categoriser is
 				// read without the lock here.
-				pars.Analyzer = cat.Analyzer;
+				pars.Analyzer = categoriser.Analyzer;
 			}
 
 			ReTrain(categories, pars);
@@ -180,10 +180,10 @@ namespace iMailLight.Model
 		public void ReTrain()
 		{
 			CategoriserArgs newArgs = null;
-			if (cat != null)
+			if (categoriser != null)
 			{
 				newArgs = CategoriserArgs.DEFAULT;
-				newArgs.Analyzer = cat.Analyzer;
+				newArgs.Analyzer = categoriser.Analyzer;
 			}
 			else
 			{
@@ -192,7 +192,7 @@ namespace iMailLight.Model
 				throw new System.Exception("No Categories loaded");
 			}
 
-			ReTrain(cat.Categories, newArgs);
+			ReTrain(categoriser.Categories, newArgs);
 		}
 
 		/// <summary>
@@ -206,13 +206,13 @@ namespace iMailLight.Model
 			OutlookCategory ret;
 			lock (this)
 			{
-				if (doc == null || cat == null)
+				if (doc == null || categoriser == null)
 				{
 					throw new System.Exception("Error while trying to classify document");
 				}
 				// The cast assumes every category in the model is an OutlookCategory; any other
 				// Category type throws InvalidCastException.
-				ret = (OutlookCategory)cat.classify(doc);
+				ret = (OutlookCategory)categoriser.classify(doc);
 			}
 			return ret;
 		}
@@ -227,13 +227,13 @@ namespace iMailLight.Model
 			{
 				lock(this)
 				{
-					cat = config.LoadCategoriser();
+					categoriser = config.LoadCategoriser();
 				}
 			}
 			catch (System.Exception)
 			{
 				// Any load failure is rethrown as ITextException without the original exception,
-				// and cat keeps its previous value.
+				// and categoriser keeps its previous value.
 				throw new iText.ITextException("Could not load model");
 			}
 
@@ -246,9 +246,9 @@ namespace iMailLight.Model
 		{
 			lock(this)
 			{
-				if (cat != null)
+				if (categoriser != null)
 				{
-					config.SaveCategoriser(cat);
+					config.SaveCategoriser(categoriser);
 				}
 			}
 		}
@@ -264,11 +264,11 @@ namespace iMailLight.Model
 				Categories ret;
 				lock(this)
 				{
-					if (cat == null)
+					if (categoriser == null)
 					{
 						throw new System.Exception("Classifier is untrained");
 					}
-					ret = cat.Categories;
+					ret = categoriser.Categories;
 				}
 				return ret;
 			}
@@ -286,8 +286,8 @@ namespace iMailLight.Model
 		/// </summary>
 		public System.Collections.Hashtable StopWords
 		{
-			get { return ((iText.Text.DefaultAnalyzer)cat.Analyzer).StopWords; }
-			set { ((iText.Text.DefaultAnalyzer)cat.Analyzer).StopWords = value; }
+			get { return ((iText.Text.DefaultAnalyzer)categoriser.Analyzer).StopWords; }
+			set { ((iText.Text.DefaultAnalyzer)categoriser.Analyzer).StopWords = value; }
 		}
 
 		/// <summary>

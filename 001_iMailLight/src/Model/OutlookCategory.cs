@@ -158,7 +158,7 @@ namespace iMailLight.Model
 		/// </summary>
 		/// <param name="folderId">EntryID</param>
 		/// <param name="storeId">StoreID</param>
-		private void loadFileList(ENTRYID folderId, ENTRYID storeId)
+		private void loadDocuments(ENTRYID folderId, ENTRYID storeId)
 		{
 			Error hr;
 			ExtendedMAPI emapi = ExtendedMAPI.GetInstance();
@@ -273,13 +273,13 @@ namespace iMailLight.Model
 		{
 			log.Debug("Starting reload of folder " + Name + " ...");
 			
-			// Clearing first means a MAPI failure in loadFileList leaves the category empty with
+			// Clearing first means a MAPI failure in loadDocuments leaves the category empty with
 			// NeedsLoad unchanged.
 			Documents.Clear();
 				
 			ENTRYID entryid = ENTRYID.Create(ID);
 			ENTRYID storeID = ENTRYID.Create(storeEntryID);
-			loadFileList(entryid, storeID);
+			loadDocuments(entryid, storeID);
 				
 			// NeedsLoad is cleared only after a load that did not throw.
 			NeedsLoad=false;

@@ -9,7 +9,7 @@ namespace iMailLight.Util
   public class RegistryOperations
   {
     private RegistryKey HKCU = null;
-    private RegistryKey iMLRegKeyPath = null;
+    private RegistryKey iMailLightKey = null;
 
     /// <summary>
     /// Hier wird der Pfad gesetzt, unter dem die Testwerte abgelegt werden sollen
@@ -28,7 +28,7 @@ namespace iMailLight.Util
       this.HKCU = Registry.CurrentUser;
       // The key is opened for writing. OpenSubKey returns null when the key is missing, and the
       // getters then fall back to their defaults.
-      this.iMLRegKeyPath = HKCU.OpenSubKey(@"Software\Tallevex\iMailLight", true);
+      this.iMailLightKey = HKCU.OpenSubKey(@"Software\Tallevex\iMailLight", true);
     }
 
     /// <summary>
@@ -38,16 +38,16 @@ namespace iMailLight.Util
     public String getCurrentCultureInfo()
     {
       // "de-DE" is returned both when the key is missing and when the value is missing.
-      String Culture = "de-DE";
+      String culture = "de-DE";
       if (this.HKCU != null)
       {
-        if (this.iMLRegKeyPath != null)
+        if (this.iMailLightKey != null)
         {
-          Culture = iMLRegKeyPath.GetValue("Culture", "de-DE").ToString();
+          culture = iMailLightKey.GetValue("Culture", "de-DE").ToString();
         }
-        return Culture;
+        return culture;
       }
-      return Culture;
+      return culture;
     }
 
     /// <summary>
@@ -60,9 +60,9 @@ namespace iMailLight.Util
       String path = "";
       if (this.HKCU != null)
       {
-        if (this.iMLRegKeyPath != null)
+        if (this.iMailLightKey != null)
         {
-          path = iMLRegKeyPath.GetValue("Path", @"C:\").ToString();
+          path = iMailLightKey.GetValue("Path", @"C:\").ToString();
         }
         return path;
       }

@@ -190,14 +190,14 @@ namespace iMailLight.Util
             }
         }
 
-        private string readTemplateName(string choice)
+        private string readTemplateName(string fileName)
         {
             try
             {
                 string templateName = null;
                 // The stream is opened only to get the full path from fs.Name, and to fail early
                 // if the file cannot be opened.
-                using (FileStream fs = new FileStream(choice, FileMode.Open, FileAccess.Read, FileShare.Write))
+                using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Write))
                 {
                     templateName = getName(fs.Name);
                 }
@@ -210,12 +210,12 @@ namespace iMailLight.Util
             return "";
         }
 
-        private string readTemplateText(string choice)
+        private string readTemplateText(string fileName)
         {
             try
             {
                 string templateText = null;
-                using (StreamReader sr = new StreamReader(choice, System.Text.Encoding.Default))
+                using (StreamReader sr = new StreamReader(fileName, System.Text.Encoding.Default))
                 {
                     String line;
                     while ((line = sr.ReadLine()) != null)
@@ -239,25 +239,24 @@ namespace iMailLight.Util
         /// Returns the text between the last backslash and the last dot, e.g. "C:\t\offer.txt"
         /// gives "offer".
         /// </summary>
-        private string getName(string url)
+        private string getName(string path)
         {
-            int slutt = url.LastIndexOf(".");
-            int start = url.LastIndexOf("\\");
-            string key = url.Substring(start + 1, slutt - (start + 1));
-            return key;
+            int end = path.LastIndexOf(".");
+            int start = path.LastIndexOf("\\");
+            return path.Substring(start + 1, end - (start + 1));
         }
 
         /// <summary>
         /// Returns "" when the folder has no template.
         /// </summary>
-        public string getTemplateNameForFolder(string test_folder)
+        public string getTemplateNameForFolder(string folder)
         {
             try
             {
                 string Template_Name = "";
-                if (this[test_folder] != null)
+                if (this[folder] != null)
                 {
-                    Template_Name = this[test_folder].ToString();
+                    Template_Name = this[folder].ToString();
                 }
                 return Template_Name;
             }

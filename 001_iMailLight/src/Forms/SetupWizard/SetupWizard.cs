@@ -49,7 +49,7 @@ namespace iMailLight.Forms.SetupWizard
 		private void InitializeComponent()
 		{
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(SetupWizard));  
-			System.Resources.ResourceManager iMailLight = new System.Resources.ResourceManager("iMailLight.Resources.Global",this.GetType().Assembly);
+			System.Resources.ResourceManager globalResources = new System.Resources.ResourceManager("iMailLight.Resources.Global",this.GetType().Assembly);
 			// 
 			// wizardTop
 			// 
@@ -69,7 +69,7 @@ namespace iMailLight.Forms.SetupWizard
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 14);
 			this.ClientSize = new System.Drawing.Size(488, 317+37);
 			this.FirstStepName = "WelcomeStep";
-			this.Icon = (System.Drawing.Icon)iMailLight.GetObject("iMailLight.ico");
+			this.Icon = (System.Drawing.Icon)globalResources.GetObject("iMailLight.ico");
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "SetupWizard";

@@ -108,7 +108,7 @@ namespace iMailLight.Forms.SetupWizard
         /// Reads the categories from the earlier BuildCategoriesStep, so that step must be
         /// registered under that exact name.
         /// </summary>
-        private void TrainCategoriesStep_TrainStart()
+        private void TrainCategories()
         {
             BuildCategoriesStep buildCategories = (BuildCategoriesStep)this.Wizard.GetStep("BuildCategoriesStep");
             
@@ -133,7 +133,7 @@ namespace iMailLight.Forms.SetupWizard
             this.Wizard.Cursor = Cursors.WaitCursor;
 
             // Train the categoriser with the chosen categories.
-            TrainCategoriesStep_TrainStart();
+            TrainCategories();
 
             // Return the cursor back to default
             this.Wizard.Cursor = Cursors.Default;
