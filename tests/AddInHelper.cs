@@ -208,7 +208,7 @@ namespace iMailLight.Tests
 	{
 		public static readonly string Mailbox = Path.Combine(Ui.Root, "mbox");
 		public static readonly string Store = Path.Combine(Ui.Root, "home", "iMailLight");
-		private static readonly string Template = Path.Combine(Ui.Root, "trained");
+		private static readonly string TrainedCopy = Path.Combine(Ui.Root, "trained");
 		private static readonly string[] Folders = { "Inbox", "Work", "Private", "News" };
 		private static readonly string[] Words = {
 			"newsletter offer discount shop sale coupon voucher price",
@@ -255,13 +255,13 @@ namespace iMailLight.Tests
 		public static void Trained()
 		{
 			NewMailbox();
-			if (!Directory.Exists(Template))
+			if (!Directory.Exists(TrainedCopy))
 			{
 				new Host(Wizard()).Quit();
-				Directory.Move(Store, Template);
+				Directory.Move(Store, TrainedCopy);
 			}
 			Directory.CreateDirectory(Store);
-			foreach (string file in Directory.GetFiles(Template))
+			foreach (string file in Directory.GetFiles(TrainedCopy))
 				File.Copy(file, Path.Combine(Store, Path.GetFileName(file)));
 		}
 

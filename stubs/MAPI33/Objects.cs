@@ -22,7 +22,7 @@ namespace MAPI33
 	public class MAPIProp : IUnknown
 	{
 		/// <summary>MAPI hands out larger properties only as a stream.</summary>
-		internal const int MaxValue = 32 * 1024;
+		internal const int MaxInlineLength = 32 * 1024;
 
 		[Flags]
 		public enum FLAGS
@@ -47,7 +47,7 @@ namespace MAPI33
 			value = null;
 			if (data == null)
 				return Error.MAPI_E_NOT_FOUND;
-			if (data is string && ((string)data).Length > MaxValue)
+			if (data is string && ((string)data).Length > MaxInlineLength)
 				return Error.E_OUTOFMEMORY;
 			value = data is string ? new MapiString(tag, (string)data) : data is byte[] ? new MapiBinary(tag, (byte[])data) : new Value(tag, data);
 			return Error.Success;
